@@ -27,8 +27,9 @@ namespace ReadResources {
         private static string Describe(byte[] bytes) {
             using (PEReader pe = new PEReader(new MemoryStream(bytes))) {
                 try {
-                    if (pe.HasMetadata && pe.GetMetadataReader().IsAssembly) {
-                        return pe.GetMetadataReader().GetAssemblyDefinition().GetAssemblyName().FullName;
+                    MetadataReader reader = pe.HasMetadata ? pe.GetMetadataReader() : null;
+                    if (reader != null && reader.IsAssembly) {
+                        return reader.GetAssemblyDefinition().GetAssemblyName().FullName;
                     }
                 }
                 catch (BadImageFormatException) {
